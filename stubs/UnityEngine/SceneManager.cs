@@ -1,0 +1,11 @@
+// A stand-in for the Unity engine, not Unity itself: scene loading, which Engine carries out.
+namespace UnityEngine.SceneManagement;
+
+public static class SceneManager
+{
+    /// <summary>The scene loads at the end of the frame.</summary>
+    public static void LoadScene(int sceneBuildIndex)
+    {
+        Engine.sceneToLoad = sceneBuildIndex;
+    }
+}
