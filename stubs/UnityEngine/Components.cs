@@ -1,6 +1,5 @@
-// A stand-in for the Unity engine, not Unity itself: colliders, bodies, cameras, sound, animation
-// and the UI parts that this project's scripts use. Nothing is drawn or heard: what starts is
-// printed, and clips are placeholders with a name and a length.
+// A stand-in for the Unity engine, not Unity itself: colliders, bodies, cameras, sound and
+// animation. Nothing is drawn or heard: what starts is printed; clips have a name and a length.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,8 +14,13 @@ public abstract class Collider : Component
 
     internal Vector3 worldCenter => transform.position + transform.rotation * center;
 
-    /// <summary>The point of the collider's volume nearest to the given point.</summary>
     public abstract Vector3 ClosestPoint(Vector3 position);
+
+    internal static Vector3 InBall(Vector3 position, Vector3 middle, float radius)
+    {
+        Vector3 offset = position - middle;
+        return offset.magnitude <= radius ? position : middle + offset * (radius / offset.magnitude);
+    }
 
     /// <summary>Projects back and forth between both volumes, which meet where the projections do.</summary>
     internal bool Overlaps(Collider other)
@@ -34,15 +38,9 @@ public class SphereCollider : Collider
 {
     public float radius = 0.5f;
 
-    public override Vector3 ClosestPoint(Vector3 position)
-    {
-        Vector3 offset = position - worldCenter;
-        float distance = offset.magnitude;
-        return distance <= radius ? position : worldCenter + offset * (radius / distance);
-    }
+    public override Vector3 ClosestPoint(Vector3 position) => InBall(position, worldCenter, radius);
 }
 
-/// <summary>Upright: a segment along the object's y axis, grown by the radius.</summary>
 public class CapsuleCollider : Collider
 {
     public float radius = 0.5f;
@@ -52,10 +50,7 @@ public class CapsuleCollider : Collider
     {
         float reach = Math.Max(height / 2 - radius, 0);
         Vector3 local = Quaternion.Inverse(transform.rotation) * (position - worldCenter);
-        Vector3 axis = worldCenter + transform.rotation * new Vector3(0, Math.Clamp(local.y, -reach, reach), 0);
-        Vector3 offset = position - axis;
-        float distance = offset.magnitude;
-        return distance <= radius ? position : axis + offset * (radius / distance);
+        return InBall(position, worldCenter + transform.rotation * new Vector3(0, Math.Clamp(local.y, -reach, reach), 0), radius);
     }
 }
 
@@ -119,7 +114,6 @@ public class Camera : Behaviour
 {
     public float fieldOfView = 60;
 
-    /// <summary>The active camera tagged MainCamera.</summary>
     public static Camera main => Engine.Active<Camera>().FirstOrDefault(camera => camera.enabled && camera.CompareTag("MainCamera"));
 
     /// <summary>A ray from the camera through a pixel; (0, 0) is the screen's bottom left.</summary>
@@ -133,22 +127,14 @@ public class Camera : Behaviour
 
 public class AudioClip : Object
 {
-    public AudioClip(string name, float length)
-    {
-        this.name = name;
-        this.length = length;
-    }
+    public AudioClip(string name, float length) => (this.name, this.length) = (name, length);
 
     public float length { get; }
 }
 
 public class AnimationClip : Object
 {
-    public AnimationClip(string name, float length)
-    {
-        this.name = name;
-        this.length = length;
-    }
+    public AnimationClip(string name, float length) => (this.name, this.length) = (name, length);
 
     public float length { get; }
 }
@@ -190,7 +176,7 @@ public class AnimationState
 /// </summary>
 public class Animation : Behaviour
 {
-    readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+    readonly Dictionary<string, AnimationState> states = new();
     string current, queued, shown;
     float remaining;
 
@@ -200,7 +186,6 @@ public class Animation : Behaviour
 
     public void Play(string animation) => CrossFade(animation);
 
-    /// <summary>Starts the clip unless it is already playing.</summary>
     public void CrossFade(string animation, float fadeLength = 0.3f)
     {
         if (!IsPlaying(animation))

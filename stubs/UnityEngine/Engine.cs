@@ -1,6 +1,5 @@
-// A stand-in for the Unity engine, not Unity itself: only the types and members that this
-// project's scripts call, each doing its plain work, so that the scripts run without the engine.
-// This file holds the frame loop that the host runs, time, input, preferences and scene loading.
+// A stand-in for the Unity engine, not Unity itself: only what this project's scripts call, each
+// doing its plain work. Here: the frame loop that the host runs, time, input and preferences.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,47 +7,51 @@ using System.Linq;
 
 namespace UnityEngine;
 
-/// <summary>The host's side: it registers scene builders, loads scenes and runs frames.</summary>
 public static class Engine
 {
     public static Action<string> log = Console.WriteLine;
-    public static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-    internal static readonly List<GameObject> objects = new List<GameObject>();
-    internal static readonly List<Object> doomed = new List<Object>();
+    public static readonly Dictionary<int, Action> scenes = new();
+    internal static readonly List<GameObject> objects = new();
+    internal static readonly List<Object> doomed = new();
     internal static double now;
     internal static int? sceneToLoad;
-    static readonly List<Routine> routines = new List<Routine>();
-    static HashSet<(int, int)> touching = new HashSet<(int, int)>();
+    static readonly List<Routine> routines = new();
+    static HashSet<(int, int)> touching = new();
 
     class Routine
     {
         public MonoBehaviour owner;
-        public Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        public Stack<IEnumerator> stack = new();
         public double wakeAt;
     }
 
     public static void Print(string line) => log($"[{now:0.00}] {line}");
 
-    internal static void Report(Exception e) => Print($"{e.GetType().Name}: {e.Message}");
+    public static void Report(Exception e) => Print($"{e.GetType().Name}: {e.Message}");
 
     /// <summary>Finds an object by name, active or not, as an inspector does.</summary>
     public static GameObject Find(string name) => objects.FirstOrDefault(go => go.name == name);
 
-    /// <summary>Presses a button, or a key by its KeyCode name, for the next frame.</summary>
     public static void Press(string name) => Input.down.Add(name);
 
     /// <summary>Destroys every object that DontDestroyOnLoad did not keep, then builds the scene.</summary>
     public static void Load(int index)
     {
         Print($"scene {index}");
-        foreach (GameObject go in objects.Where(go => go.transform.parent == null && !go.kept).ToArray())
-        {
-            go.Kill();
-        }
+        objects.Where(go => go.transform.parent == null && !go.kept).ToList().ForEach(go => go.Kill());
         scenes.GetValueOrDefault(index)?.Invoke();
+        Wake();
     }
 
-    /// <summary>Destroys everything and starts the clock and the preferences afresh.</summary>
+    static void Wake()
+    {
+        foreach (MonoBehaviour script in Scripts().Where(script => !script.awoken))
+        {
+            script.awoken = true;
+            script.Send("Awake");
+        }
+    }
+
     public static void Reset()
     {
         objects.ToList().ForEach(go => go.Kill());
@@ -73,16 +76,11 @@ public static class Engine
         }
     }
 
-    /// <summary>Runs one frame of the given length.</summary>
     public static void Step(float deltaTime)
     {
         now += deltaTime;
         Time.deltaTime = deltaTime;
-        foreach (MonoBehaviour script in Scripts().Where(script => !script.awoken))
-        {
-            script.awoken = true;
-            script.Send("Awake");
-        }
+        Wake();
         foreach (MonoBehaviour script in Scripts().Where(script => script.awoken && script.enabled && !script.started))
         {
             script.started = true;
@@ -99,7 +97,7 @@ public static class Engine
         Send(Scripts(), "LateUpdate");
         // Triggers: two colliders, one a trigger, that begin to overlap tell the scripts of both.
         Collider[] colliders = Active<Collider>().Where(collider => collider.enabled).ToArray();
-        HashSet<(int, int)> overlapping = new HashSet<(int, int)>();
+        HashSet<(int, int)> overlapping = new();
         foreach (Collider a in colliders)
         {
             foreach (Collider b in colliders.Where(b => b.id > a.id && b.gameObject != a.gameObject && a.Overlaps(b)))
@@ -112,18 +110,9 @@ public static class Engine
             }
         }
         touching = overlapping;
-        foreach (Rigidbody body in Active<Rigidbody>())
-        {
-            body.transform.position += body.velocity * deltaTime;
-        }
-        foreach (Animation animation in Active<Animation>())
-        {
-            animation.Advance(deltaTime);
-        }
-        foreach (AudioSource source in objects.SelectMany(go => go.components.OfType<AudioSource>()))
-        {
-            source.remaining = source.enabled ? source.remaining - deltaTime : 0;
-        }
+        Active<Rigidbody>().ToList().ForEach(body => body.transform.position += body.velocity * deltaTime);
+        Active<Animation>().ToList().ForEach(animation => animation.Advance(deltaTime));
+        objects.SelectMany(go => go.GetComponents<AudioSource>()).ToList().ForEach(source => source.remaining = source.enabled ? source.remaining - deltaTime : 0);
         doomed.ForEach(obj => obj.Kill());
         doomed.Clear();
         Input.down.Clear();
@@ -179,7 +168,6 @@ public static class Engine
 public static class Time
 {
     public static float deltaTime { get; internal set; }
-    public static float time => (float)Engine.now;
 }
 
 public enum KeyCode
@@ -189,9 +177,8 @@ public enum KeyCode
 
 public static class Input
 {
-    internal static readonly HashSet<string> down = new HashSet<string>();
+    internal static readonly HashSet<string> down = new();
 
-    /// <summary>The pointer's pixel, which the host moves.</summary>
     public static Vector3 mousePosition { get; set; }
 
     public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
@@ -201,7 +188,7 @@ public static class Input
 
 public static class PlayerPrefs
 {
-    internal static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+    internal static readonly Dictionary<string, int> ints = new();
 
     public static int GetInt(string key) => ints.GetValueOrDefault(key);
 
@@ -210,7 +197,7 @@ public static class PlayerPrefs
 
 public static class Random
 {
-    static readonly System.Random random = new System.Random();
+    static readonly System.Random random = new();
 
     public static int Range(int minInclusive, int maxExclusive) => random.Next(minInclusive, maxExclusive);
 }

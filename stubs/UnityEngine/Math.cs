@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine, not Unity itself: vectors, rotations and the math helpers that
-// this project's scripts call. Angles are in degrees; rotations turn about z, then x, then y.
+// A stand-in for the Unity engine, not Unity itself: vectors, rotations and math. Angles are in
+// degrees; rotations turn about z, then x, then y.
 using System;
 
 namespace UnityEngine;
@@ -26,7 +26,6 @@ public struct Vector3
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
     public override string ToString()
@@ -104,7 +103,6 @@ public static class Mathf
         return a + (b - a) * Math.Clamp(t, 0, 1);
     }
 
-    /// <summary>Lerps the short way round.</summary>
     public static float LerpAngle(float a, float b, float t)
     {
         float delta = ((b - a) % 360 + 360) % 360;

@@ -1,5 +1,4 @@
-// A stand-in for the Unity engine, not Unity itself: objects, components, scripts and the
-// transform hierarchy, as far as this project's scripts use them.
+// A stand-in for the Unity engine, not Unity itself: objects, components, scripts, transforms.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +15,6 @@ public class Object
 
     public virtual string name { get; set; }
 
-    /// <summary>False for null and for destroyed objects.</summary>
     public static implicit operator bool(Object obj) => !ReferenceEquals(obj, null) && !obj.destroyed;
 
     /// <summary>Copies the object and its components; its scripts wake as new ones.</summary>
@@ -39,7 +37,6 @@ public class Object
         return copy;
     }
 
-    /// <summary>Destroys the object at the end of the frame.</summary>
     public static void Destroy(Object obj) => Engine.doomed.Add(obj);
 
     public static void DestroyImmediate(Object obj) => obj.Kill();
@@ -51,7 +48,7 @@ public class Object
 
 public class GameObject : Object
 {
-    internal readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new();
     internal bool kept;
     public string tag = "Untagged";
 
@@ -70,7 +67,6 @@ public class GameObject : Object
 
     public void SetActive(bool value) => activeSelf = value;
 
-    /// <summary>Finds an active object by name.</summary>
     public static GameObject Find(string name) => Engine.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
 
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -94,7 +90,6 @@ public class GameObject : Object
 
     public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-    /// <summary>The components on this object and its active descendants, enabled or not.</summary>
     public T[] GetComponentsInChildren<T>() => transform.Subtree().Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
 
     internal override void Kill()
@@ -128,14 +123,7 @@ public class Component : Object
 
     public bool CompareTag(string tag) => gameObject.tag == tag;
 
-    /// <summary>Calls the method of that name on every script of the object.</summary>
-    public void SendMessage(string methodName, object value)
-    {
-        foreach (MonoBehaviour script in gameObject.components.OfType<MonoBehaviour>().ToArray())
-        {
-            script.Send(methodName, value);
-        }
-    }
+    public void SendMessage(string methodName, object value) => gameObject.GetComponents<MonoBehaviour>().ToList().ForEach(script => script.Send(methodName, value));
 
     internal override void Kill()
     {
@@ -151,21 +139,14 @@ public class Behaviour : Component
 
 public class MonoBehaviour : Behaviour
 {
-    static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
     internal bool awoken, started;
 
-    /// <summary>Runs the coroutine to its first yield, then on with the frames.</summary>
     public void StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
 
     /// <summary>Calls a method by name, private ones too; an exception is printed and the frame goes on.</summary>
     internal void Send(string message, params object[] args)
     {
-        (Type, string, int) key = (GetType(), message, args.Length);
-        if (!methods.TryGetValue(key, out MethodInfo method))
-        {
-            method = methods[key] = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
-        }
+        MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.GetTypeArray(args), null);
         try
         {
             method?.Invoke(this, args);
@@ -188,7 +169,7 @@ public class MonoBehaviour : Behaviour
 
 public class Transform : Component, IEnumerable
 {
-    internal readonly List<Transform> children = new List<Transform>();
+    internal readonly List<Transform> children = new();
     Transform parentTransform;
 
     public Vector3 localPosition { get; set; }
@@ -229,7 +210,6 @@ public class Transform : Component, IEnumerable
     public Vector3 eulerAngles => rotation.eulerAngles;
     public Vector3 forward => rotation * Vector3.forward;
 
-    /// <summary>Turns about the object's own axes.</summary>
     public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation *= Quaternion.Euler(xAngle, yAngle, zAngle);
 
     public void LookAt(Transform target)

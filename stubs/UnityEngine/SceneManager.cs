@@ -3,7 +3,6 @@ namespace UnityEngine.SceneManagement;
 
 public static class SceneManager
 {
-    /// <summary>The scene loads at the end of the frame.</summary>
     public static void LoadScene(int sceneBuildIndex)
     {
         Engine.sceneToLoad = sceneBuildIndex;
