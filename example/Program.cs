@@ -1,5 +1,5 @@
-// The host's part: it loads the story (Scenes.cs), then turns each typed line into the engine's
-// events and runs its frames. See README.md for the lines it reads.
+// The host's part: it loads the story (Scenes.cs), then turns each typed line (see README.md)
+// into the engine's events and frames.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -17,7 +17,7 @@ for (string line; (line = Console.ReadLine()) != null;)
             Run(words);
         }
     }
-    catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException)
+    catch (Exception e)
     {
         Console.WriteLine($"skipped \"{line}\": {e.Message}");
     }
@@ -86,7 +86,7 @@ static void Call(GameObject go, string name, object[] args)
             }
             catch (TargetInvocationException e)
             {
-                Engine.Print($"{e.InnerException.GetType().Name}: {e.InnerException.Message}");
+                Engine.Report(e.InnerException);
             }
             return;
         }
@@ -94,16 +94,15 @@ static void Call(GameObject go, string name, object[] args)
     throw new FormatException($"no method {name} on {go.name}");
 }
 
-/// <summary>Prints the object's place and its components' public fields of simple types.</summary>
+/// <summary>Prints the object's place and its scripts' public fields of simple types.</summary>
 static void Show(GameObject go)
 {
     Console.WriteLine($"{go.name}: active {go.activeSelf}, position {go.transform.position}, angles {go.transform.eulerAngles}, children {go.transform.childCount}");
     foreach (Component component in go.GetComponents<Component>().Skip(1))
     {
-        var values = component.GetType().GetFields().Select(f => (f.Name, f.GetValue(component)))
-            .Append(("enabled", component.GetType().GetProperty("enabled")?.GetValue(component)))
-            .Select(p => (name: p.Item1, value: p.Item2 is UnityEngine.Object obj ? (obj ? obj.name : "none") : p.Item2))
+        var values = component.GetType().GetFields().Select(f => (f.Name, value: f.GetValue(component)))
+            .Select(p => (p.Name, value: p.value is UnityEngine.Object obj ? (obj ? obj.name : "none") : p.value))
             .Where(p => p.value is string || (p.value != null && p.value.GetType().IsPrimitive));
-        Console.WriteLine($"  {component.GetType().Name} " + string.Join(", ", values.Select(p => $"{p.name} {p.value}")));
+        Console.WriteLine($"  {component.GetType().Name} " + string.Join(", ", values.Select(p => $"{p.Name} {p.value}")));
     }
 }

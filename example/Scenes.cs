@@ -36,6 +36,13 @@ public static class Scenes
         limb.AddComponent<HitManager>();
     }
 
+    static AnimationClip Clip(Animation animation, string name, float length)
+    {
+        AnimationClip clip = new AnimationClip(name, length);
+        animation.AddClip(clip, name);
+        return clip;
+    }
+
     static void Managers()
     {
         GameObject music = Make("MusicManager");
@@ -75,19 +82,14 @@ public static class Scenes
         logic.dieClip = new[] { new AudioClip("Die1", 1), new AudioClip("Die2", 1) };
 
         GameObject player = controller.player = logic.player = Make("Player");
-        controller.idleClip = new AnimationClip("idle", 2);
-        controller.runningClip = new AnimationClip("running", 0.8f);
-        controller.strafeClip = new AnimationClip("strafe", 0.8f);
-        controller.hitClip = new AnimationClip("hit", 0.5f);
-        controller.punchingClip = new[] { new AnimationClip("punch1", 0.6f), new AnimationClip("punch2", 0.7f), new AnimationClip("punch3", 0.8f) };
-        controller.kickingClip = new[] { new AnimationClip("kick1", 0.8f), new AnimationClip("kick2", 0.9f), new AnimationClip("kick3", 1) };
-        controller.deathAnimation = new[] { new AnimationClip("death1", 2), new AnimationClip("death2", 2.5f) };
         Animation animation = player.AddComponent<Animation>();
-        foreach (AnimationClip clip in new[] { controller.idleClip, controller.runningClip, controller.strafeClip, controller.hitClip }
-            .Concat(controller.punchingClip).Concat(controller.kickingClip).Concat(controller.deathAnimation))
-        {
-            animation.AddClip(clip, clip.name);
-        }
+        controller.idleClip = Clip(animation, "idle", 2);
+        controller.runningClip = Clip(animation, "running", 0.8f);
+        controller.strafeClip = Clip(animation, "strafe", 0.8f);
+        controller.hitClip = Clip(animation, "hit", 0.5f);
+        controller.punchingClip = new[] { Clip(animation, "punch1", 0.6f), Clip(animation, "punch2", 0.7f), Clip(animation, "punch3", 0.8f) };
+        controller.kickingClip = new[] { Clip(animation, "kick1", 0.8f), Clip(animation, "kick2", 0.9f), Clip(animation, "kick3", 1) };
+        controller.deathAnimation = new[] { Clip(animation, "death1", 2), Clip(animation, "death2", 2.5f) };
         Limb("LeftHand", player, -0.3f, 1.2f, 0.3f, "Arm");
         Limb("RightHand", player, 0.3f, 1.2f, 0.8f, "Arm");
         Limb("LeftFoot", player, -0.2f, 0.3f, 0.2f, "Leg");
@@ -108,11 +110,9 @@ public static class Scenes
 
         GameObject target = Make("Target", null, 3, 1, 8, "Enemy");
         target.AddComponent<SphereCollider>();
-        EnemyHealth health = target.AddComponent<EnemyHealth>();
-        health.Health = 20;
-        Animation targetAnimation = target.AddComponent<Animation>();
-        targetAnimation.AddClip(new AnimationClip("Idle", 1), "Idle");
-        targetAnimation.AddClip(new AnimationClip("Death", 2), "Death");
+        target.AddComponent<EnemyHealth>().Health = 20;
+        Clip(target.AddComponent<Animation>(), "Idle", 1);
+        Clip(target.GetComponent<Animation>(), "Death", 2);
 
         controller.healthBar = Make("HealthSlider").AddComponent<Slider>();
         controller.UIElements = new[] { Make("Joystick"), Make("PunchButton"), Make("KickButton") };
