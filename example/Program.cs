@@ -101,6 +101,7 @@ static void Show(GameObject go)
     foreach (Component component in go.GetComponents<Component>().Skip(1))
     {
         var values = component.GetType().GetFields().Select(f => (f.Name, value: f.GetValue(component)))
+            .Append((Name: "enabled", value: component.GetType().GetProperty("enabled")?.GetValue(component)))
             .Select(p => (p.Name, value: p.value is UnityEngine.Object obj ? (obj ? obj.name : "none") : p.value))
             .Where(p => p.value is string || (p.value != null && p.value.GetType().IsPrimitive));
         Console.WriteLine($"  {component.GetType().Name} " + string.Join(", ", values.Select(p => $"{p.Name} {p.value}")));

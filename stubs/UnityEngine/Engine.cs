@@ -29,8 +29,8 @@ public static class Engine
 
     public static void Report(Exception e) => Print($"{e.GetType().Name}: {e.Message}");
 
-    /// <summary>Finds an object by name, active or not, as an inspector does.</summary>
-    public static GameObject Find(string name) => objects.FirstOrDefault(go => go.name == name);
+    /// <summary>Finds an object by name, active or not, as an inspector does; active ones first.</summary>
+    public static GameObject Find(string name) => objects.Where(go => go.name == name).OrderBy(go => !go.activeInHierarchy).FirstOrDefault();
 
     public static void Press(string name) => Input.down.Add(name);
 
