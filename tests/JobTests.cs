@@ -292,7 +292,7 @@ public class JobTests
     public void FencePush()
     {
         Fight(2);
-        Transform fence = Logic.currentLevelGameObject.GetComponentsInChildren<Transform>().Last(t => t.CompareTag("Fence"));
+        Transform fence = Engine.Find("Fence").transform;
         Vector3 start = fence.position;
         Engine.Press("Space");
         Wait(0.5);
