@@ -102,10 +102,11 @@ public static class Engine
         {
             foreach (Collider b in colliders.Where(b => b.id > a.id && b.gameObject != a.gameObject && a.Overlaps(b)))
             {
-                if (overlapping.Add((a.id, b.id)) && (a.isTrigger || b.isTrigger) && !touching.Contains((a.id, b.id)))
+                overlapping.Add((a.id, b.id));
+                if ((a.isTrigger || b.isTrigger) && !touching.Contains((a.id, b.id)))
                 {
-                    Send(a.gameObject.components.OfType<MonoBehaviour>().ToArray(), "OnTriggerEnter", b);
-                    Send(b.gameObject.components.OfType<MonoBehaviour>().ToArray(), "OnTriggerEnter", a);
+                    Send(a.GetComponents<MonoBehaviour>(), "OnTriggerEnter", b);
+                    Send(b.GetComponents<MonoBehaviour>(), "OnTriggerEnter", a);
                 }
             }
         }

@@ -119,11 +119,13 @@ public class Component : Object
 
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 
+    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+
     public T GetComponentInParent<T>() => transform.Ancestry().Select(t => t.GetComponent<T>()).FirstOrDefault(found => found != null);
 
     public bool CompareTag(string tag) => gameObject.tag == tag;
 
-    public void SendMessage(string methodName, object value) => gameObject.GetComponents<MonoBehaviour>().ToList().ForEach(script => script.Send(methodName, value));
+    public void SendMessage(string methodName, object value) => GetComponents<MonoBehaviour>().ToList().ForEach(script => script.Send(methodName, value));
 
     internal override void Kill()
     {
