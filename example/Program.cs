@@ -28,10 +28,7 @@ static void Run(string[] words)
     switch (words[0])
     {
         case "wait":
-            for (double left = Number(words, 1); left > 0.01; left -= 0.02)
-            {
-                Engine.Step(0.02f);
-            }
+            Engine.Wait(Number(words, 1));
             break;
         case "key":
             Engine.Press(Enum.Parse<KeyCode>(Word(words, 1)).ToString());

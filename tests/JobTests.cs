@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.Engine;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -10,14 +11,6 @@ public class JobTests
     readonly List<string> log = new();
 
     public JobTests() => Engine.log = log.Add;
-
-    static void Wait(double seconds)
-    {
-        for (; seconds > 0.01; seconds -= 0.02)
-        {
-            Engine.Step(0.02f);
-        }
-    }
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, actual.ToString());
 

@@ -76,6 +76,15 @@ public static class Engine
         }
     }
 
+    /// <summary>Runs frames of 0.02 s for that long.</summary>
+    public static void Wait(double seconds)
+    {
+        for (; seconds > 0.01; seconds -= 0.02)
+        {
+            Step(0.02f);
+        }
+    }
+
     public static void Step(float deltaTime)
     {
         now += deltaTime;
