@@ -28,9 +28,13 @@ public class Test : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {
-            // Space adds a Rigidbody to the fence and pushes it along its own forward axis with
-            // force 2000.
-            Rigidbody rb = fence.AddComponent<Rigidbody>();
+            // Space gives the fence a Rigidbody, once, and pushes it along its own forward axis
+            // with force 2000.
+            Rigidbody rb = fence.GetComponent<Rigidbody>();
+            if (!rb)
+            {
+                rb = fence.AddComponent<Rigidbody>();
+            }
             rb.AddRelativeForce(Vector3.forward * 2000);
         }
     }

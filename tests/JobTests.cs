@@ -291,5 +291,8 @@ public class JobTests
         Wait(0.5);
         Assert.True(fence.position.x - start.x > 1);
         Assert.Equal(start.z, fence.position.z, 3);
+        Engine.Press("Space");
+        Wait(0.02);
+        Assert.Equal(0, Count("Exception"));
     }
 }

@@ -80,6 +80,10 @@ public class GameObject : Object
                 AddComponent(required.m_Type0);
             }
         }
+        if (componentType == typeof(Rigidbody) && components.Any(c => c is Rigidbody))
+        {
+            return null;
+        }
         Component component = (Component)Activator.CreateInstance(componentType);
         component.gameObject = this;
         components.Add(component);
