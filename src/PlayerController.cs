@@ -158,10 +158,11 @@ public class PlayerController : MonoBehaviour
         // keeps the lock held for the whole move.
         player.GetComponent<Animation>().CrossFadeQueued(idleClip.name, 0.5f);
         yield return new WaitForSeconds(length);
+        // Idle returns only while a move or a hit is under way; a win or a death has cleared them.
+        isIdle |= isPunching || isKicking || isHit;
         isPunching = false;
         isKicking = false;
         isHit = false;
-        isIdle = true;
         // Turns off every SphereCollider under the player, hand and foot alike.
         DisableColliders();
         #endregion
