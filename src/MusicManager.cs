@@ -62,14 +62,16 @@ public class MusicManager : MonoBehaviour
     public void pauseMusic()
     {
         #region MyRegion
-        gameObject.GetComponent<AudioSource>().enabled = false;
+        gameObject.GetComponent<AudioSource>().Pause();
+        enabled = false;
         #endregion
     }
 
     public void resumeMusic()
     {
         #region MyRegion
-        gameObject.GetComponent<AudioSource>().enabled = true;
+        gameObject.GetComponent<AudioSource>().UnPause();
+        enabled = true;
         #endregion
     }
 

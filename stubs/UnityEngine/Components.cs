@@ -145,13 +145,19 @@ public class AudioSource : Behaviour
     public AudioClip clip;
     internal float remaining;
 
-    public bool isPlaying => enabled && remaining > 0;
+    internal bool paused;
+
+    public bool isPlaying => enabled && !paused && remaining > 0;
 
     public void Play() => remaining = Sound(clip) ? clip.length : remaining;
 
     public void PlayOneShot(AudioClip clip) => Sound(clip);
 
     public void Stop() => remaining = 0;
+
+    public void Pause() => paused = true;
+
+    public void UnPause() => paused = false;
 
     bool Sound(AudioClip sound)
     {

@@ -122,7 +122,7 @@ public static class Engine
         touching = overlapping;
         Active<Rigidbody>().ToList().ForEach(body => body.transform.position += body.velocity * deltaTime);
         Active<Animation>().ToList().ForEach(animation => animation.Advance(deltaTime));
-        objects.SelectMany(go => go.GetComponents<AudioSource>()).ToList().ForEach(source => source.remaining = source.enabled ? source.remaining - deltaTime : 0);
+        objects.SelectMany(go => go.GetComponents<AudioSource>()).ToList().ForEach(source => source.remaining = source.enabled ? source.remaining - (source.paused ? 0 : deltaTime) : 0);
         doomed.ForEach(obj => obj.Kill());
         doomed.Clear();
         Input.down.Clear();
