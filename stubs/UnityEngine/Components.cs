@@ -144,7 +144,6 @@ public class AudioSource : Behaviour
 {
     public AudioClip clip;
     internal float remaining;
-
     internal bool paused;
 
     public bool isPlaying => enabled && !paused && remaining > 0;
@@ -153,7 +152,7 @@ public class AudioSource : Behaviour
 
     public void PlayOneShot(AudioClip clip) => Sound(clip);
 
-    public void Stop() => remaining = 0;
+    public void Stop() => (remaining, paused) = (0, false);
 
     public void Pause() => paused = true;
 

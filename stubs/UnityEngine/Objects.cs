@@ -73,16 +73,16 @@ public class GameObject : Object
 
     public Component AddComponent(Type componentType)
     {
+        if (componentType == typeof(Rigidbody) && components.Any(componentType.IsInstanceOfType))
+        {
+            return null;
+        }
         foreach (RequireComponent required in componentType.GetCustomAttributes<RequireComponent>())
         {
             if (!components.Any(required.m_Type0.IsInstanceOfType))
             {
                 AddComponent(required.m_Type0);
             }
-        }
-        if (componentType == typeof(Rigidbody) && components.Any(c => c is Rigidbody))
-        {
-            return null;
         }
         Component component = (Component)Activator.CreateInstance(componentType);
         component.gameObject = this;
