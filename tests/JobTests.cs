@@ -260,6 +260,7 @@ public class JobTests
         music.resumeMusic();
         Engine.Load(3);
         Wait(0.04);
+        Assert.Equal(3, Count("sound Song1"));
         Assert.True(music.GetComponent<AudioSource>().isPlaying);
         Object.DestroyImmediate(music.gameObject);
         Assert.Null(Engine.Find("MusicManager"));
