@@ -73,15 +73,15 @@ public class GameLogic : MonoBehaviour
     public int IsEnemyZero()
     {
         #region MyRegion
-        int isZero = 0;
+        int enemyCount = 0;
         foreach (Transform child in currentLevelGameObject.transform)
         {
             if (child.name == "Enemies")
             {
-                isZero = child.childCount;
+                enemyCount = child.childCount;
             }
         }
-        return isZero;
+        return enemyCount;
         #endregion
     }
 
