@@ -43,7 +43,7 @@ public class GameLogic : MonoBehaviour
         {
             if (child.name == "SpawnPoint")
             {
-                player.transform.position = new Vector3(child.position.x, child.position.y, child.position.z);
+                player.transform.position = child.position;
                 // Only the yaw comes from yAngle. The x and z angles come from the spawn point.
                 player.transform.localEulerAngles = new Vector3(child.localEulerAngles.x, yAngle[level - 1], child.localEulerAngles.z);
             }

@@ -171,7 +171,7 @@ public class PlayerController : MonoBehaviour
     private void EnableHandColliders()
     {
         #region MyRegion
-        Component[] hitColliders = player.GetComponentsInChildren<SphereCollider>();
+        SphereCollider[] hitColliders = player.GetComponentsInChildren<SphereCollider>();
         foreach (SphereCollider co in hitColliders)
         {
             if (co.tag == "Arm")
@@ -185,7 +185,7 @@ public class PlayerController : MonoBehaviour
     private void EnableFootColliders()
     {
         #region MyRegion
-        Component[] hitColliders = player.GetComponentsInChildren<SphereCollider>();
+        SphereCollider[] hitColliders = player.GetComponentsInChildren<SphereCollider>();
         foreach (SphereCollider co in hitColliders)
         {
             if (co.tag == "Leg")
@@ -199,7 +199,7 @@ public class PlayerController : MonoBehaviour
     private void DisableColliders()
     {
         #region MyRegion
-        Component[] hitColliders = player.GetComponentsInChildren<SphereCollider>();
+        SphereCollider[] hitColliders = player.GetComponentsInChildren<SphereCollider>();
         foreach (SphereCollider co in hitColliders)
         {
             co.GetComponent<SphereCollider>().enabled = false;
