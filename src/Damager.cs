@@ -13,7 +13,7 @@ public class Damager : MonoBehaviour {
     void Update() {
         // Fire1 casts a ray from the mouse position. Only colliders tagged Enemy take damage.
         if (Input.GetButtonDown("Fire1")) {
-            Ray ray = UnityEngine.Camera.main.ScreenPointToRay(Input.mousePosition);
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit)) {
                 if (hit.collider.CompareTag("Enemy") ) {

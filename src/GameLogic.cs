@@ -61,7 +61,7 @@ public class GameLogic : MonoBehaviour
     public void PlayPunchClip()
     {
         #region MyRegion
-        int rand = UnityEngine.Random.Range(0, punchClips.Length);
+        int rand = Random.Range(0, punchClips.Length);
         GetComponent<AudioSource>().PlayOneShot(punchClips[rand]);
         #endregion
     }
@@ -171,7 +171,7 @@ public class GameLogic : MonoBehaviour
     public void PlayDieSound()
     {
         #region MyRegion
-        GetComponent<AudioSource>().PlayOneShot(dieClip[UnityEngine.Random.Range(0,dieClip.Length)]);
+        GetComponent<AudioSource>().PlayOneShot(dieClip[Random.Range(0,dieClip.Length)]);
         #endregion
     }
 }

@@ -254,9 +254,9 @@ public class PlayerController : MonoBehaviour
     {
         // Heals 10 to 30 (the upper bound is exclusive), then caps at 100. For example, 95 + 20
         // becomes 100.
-        int healAmount = UnityEngine.Random.Range(10, 31);
+        int healAmount = Random.Range(10, 31);
         health += healAmount;
-        UnityEngine.GameObject.Find("SoundManager").GetComponent<SoundManager>().PlayHealthSound();
+        GameObject.Find("SoundManager").GetComponent<SoundManager>().PlayHealthSound();
         if (health > 100)
         {
             health = 100;
@@ -283,7 +283,7 @@ public class PlayerController : MonoBehaviour
         player.GetComponent<Animation>().Stop();
         player.GetComponent<Animation>().CrossFade(kickingClip[0].name, 0.5f);
 
-        UnityEngine.GameObject.Find("SoundManager").GetComponent<SoundManager>().playFenceSound();
+        GameObject.Find("SoundManager").GetComponent<SoundManager>().playFenceSound();
 
         StartCoroutine(GetComponent<GameLogic>().WinGame());
     }

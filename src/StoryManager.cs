@@ -17,7 +17,7 @@ public class StoryManager : MonoBehaviour
         // The first page must be active before its fade-in starts.
         one.gameObject.SetActive(true);
         // Requires an object named "FadeManager" in the scene.
-        UnityEngine.GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(one);
+        GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(one);
     }
 
     // Update is called once per frame
@@ -29,21 +29,21 @@ public class StoryManager : MonoBehaviour
 
     public void FirstButtonClicked()
     {
-        UnityEngine.GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(one, two); 
+        GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(one, two); 
     }
 
     public void SecondButtonClicked()
     {
-        UnityEngine.GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(two,three);
+        GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(two,three);
     }
 
     public void ThirdButtonClicked()
     {
-        UnityEngine.GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(three, four);
+        GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(three, four);
     }
 
     public void FourthButtonClicked()
     {
-        UnityEngine.GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(four, 3);
+        GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(four, 3);
     }
 }
